@@ -225,7 +225,7 @@ namespace DollWar_Second
         {
             if (buttonPanel.activeSelf)
             {
-                sceneController.LoadScene("Menu");
+                GameController.sceneChanger.LoadScene("menu_scene");
             }
             else if (conditionPanel.activeSelf)
             {

@@ -24,7 +24,8 @@ namespace DollWar_EastFront
 				editor.countStars -= cost;
 				// -----  сохранить -------
 				GameController.data.CountStars = editor.countStars;
-                GameController.data.ClosedButtons = cost.ToString();
+                int index = System.Array.IndexOf(editor.closedButtons, gameObject);
+                GameController.data.ClosedButtons = GameController.data.ClosedButtons.Remove(index, 1).Insert(index, "O");
 
                 if (editor.countStars < 10)
 				{
