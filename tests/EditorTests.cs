@@ -14,8 +14,12 @@ namespace DollWar.Tests
         {
             Assert.Contains("grid: \n", Run("send menu OnEditorButton", "send Player ClickButton", "send 40 ClickButton"));
             Run("send 60 ClickButton", "send 61 ClickButton");
+            EditorManager editor = Object.FindObjectOfType<EditorManager>();
+            Assert.False(editor.playerIcon.activeSelf);
+            Assert.False(editor.nextButton.activeSelf);
             string view = Run("send Teleport ClickButton", "send 64 ClickButton", "send 63 ClickButton", "send editor OnNextButton");
             Assert.Contains("panel: buttonPanel\ngrid: 60:player_white 61:horizontal 63:horizontal 64:teleport_white\n", view);
+            Assert.True(editor.nextButton.activeSelf);
 
             Assert.Contains("panel: conditionPanel\n", Run("send 62 ClickButton", "send editor OnNextButton"));
             Assert.Contains("steps: 05, exit: open\n", Run("send editor OnNextButton"));

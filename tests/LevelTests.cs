@@ -77,12 +77,12 @@ namespace DollWar.Tests
         [Fact]
         public void PlayerKillsAnEnemy()
         {
-            Load("4+0", new[] { "P-o-oxxxT" }, "moose_left_62");
-            BaseAI moose = Enemy("moose");
+            Load("6+4", new[] { "P-o-oxxxT" }, "dino_left_62");
+            BaseAI dino = Enemy("dino");
 
             Assert.Contains("exit: open", Run("click 62"));
             Assert.Empty(Board.AllEnemies);
-            Assert.False(moose.gameObject.activeSelf);
+            Assert.False(dino.gameObject.activeSelf);
         }
 
         [Fact]

@@ -22,7 +22,7 @@ namespace DollWar.Tests
             Assert.Contains("scene: board_scene, music: board\nsteps: 28, exit: closed\n"
                 + "E   * E *\n|  /| | |\n*-E-o-o-o\n| | | | |\n*-o-o-o-*\n  |   |  \n  P   T  \n", view);
             Assert.Equal(new[] { 22, 40, 44, 62 }, Cell(42).ListChainedCells.OrderBy(i => i));
-            Assert.Equal(new[] { 0, 6, 22 }, Board.AllEnemies.Select(e => e.PosID).OrderBy(i => i));
+            Assert.Equal(new[] { 6, 22, 0 }, Board.AllEnemies.Select(e => e.PosID));
             Assert.True(Board.AllEnemies.All(e => e.myCell.whoOn == DollWar_EastFront.CellStatus.Enemy));
             Assert.Equal(62, Board.player.PosID);
         }
