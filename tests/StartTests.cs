@@ -10,6 +10,7 @@ namespace DollWar.Tests
         public void PreloaderOpensTheMenuWithItsMusic()
         {
             Assert.StartsWith("scene: menu_scene, music: menu_1\n", start);
+            Assert.True(UnityEngine.Object.FindObjectOfType<Music>().GetComponent<UnityEngine.AudioSource>().isPlaying);
             Assert.Equal(10, GameController.CountTutorialLevels);
             Assert.Equal(5, GameController.CountMyMapLevels);
         }
