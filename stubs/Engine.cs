@@ -108,7 +108,6 @@ namespace UnityEngine
                 foreach (MonoBehaviour behaviour in ready)
                 {
                     starting.Remove(behaviour);
-                    behaviour.started = true;
                     behaviour.Call("Start");
                 }
             }
