@@ -65,6 +65,16 @@ namespace DollWar.Tests
         }
 
         [Fact]
+        public void SecondSuitIsPutOnToo()
+        {
+            Load("0+0", new[] { "S-P-SxxxT" });
+
+            Run("click 64");
+            Assert.False(Board.suit.gameObject.activeSelf);
+            Assert.Equal("player_suit", Board.player.rend.sharedMaterial.name);
+        }
+
+        [Fact]
         public void SavingMishkaOpensTheExitThatLeadsToTheMenu()
         {
             Assert.Contains("exit: closed", Load("2+0", new[] { "P-M-T" }));

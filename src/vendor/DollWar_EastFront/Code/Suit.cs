@@ -9,6 +9,7 @@ namespace DollWar_EastFront
 		
 		public override void Start()
 		{
+			base.Start();
 			rend =GetComponentInChildren<MeshRenderer>();
 		}
 
