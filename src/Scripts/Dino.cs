@@ -13,12 +13,12 @@ public class Dino : Patrol
 		public override bool CanKillEnemy() {
 
 			string sum = EventGenerator(nextCell);
-			BaseAI en = null;
+			BaseAI enemy = null;
 
 			if (sum == "E") {
-				en = board.AllEnemies.Find(e => e.PosID == nextCell.PosID);
-				if (en && !en.GodMode) {
-					Attack(en);
+				enemy = board.AllEnemies.Find(e => e.PosID == nextCell.PosID);
+				if (enemy && !enemy.GodMode) {
+					Attack(enemy);
 					return true;
 				}
 			}

@@ -36,10 +36,10 @@ public class Moto : BaseAI
 	public void ActivateMuzzleFlash() {
 
 		flashHolder.SetActive(true);		
-		int random = Random.Range(0, flashSprites.Length);
+		int spriteIndex = Random.Range(0, flashSprites.Length);
 
 		for (int i = 0; i < spriteRenderers.Length; i++) {
-			spriteRenderers[i].sprite = flashSprites[random];
+			spriteRenderers[i].sprite = flashSprites[spriteIndex];
 		}
 		Invoke("DeactivateMuzzleFlash", flashTime);		
 	}

@@ -437,22 +437,22 @@ namespace DollWar_EastFront
 				return;
 			}
 
-			string nextCell = "X";
-			nextCell = EventGenerator(this.nextCell);
-			if(nextCell == "X")
+			string step = "X";
+			step = EventGenerator(this.nextCell);
+			if(step == "X")
 			{
 				TurnAround();
 				return;
 			}
 
-			nextCell += EventGenerator(this.overNextCell);
+			step += EventGenerator(this.overNextCell);
 
 			if(chasing)
 			{
 				Chase();
 			}
 			else
-				MainBehaviour(nextCell);
+				MainBehaviour(step);
 		}
 
 		private void MainBehaviour(string sum)

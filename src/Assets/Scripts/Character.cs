@@ -124,10 +124,10 @@ namespace DollWar_EastFront
 			}
 			if(gameObject.tag == "Player")
 			{
-				GameObject o = gameObject.GetComponent<Player>().littleMishka;
-				if (o)
+				GameObject littleMishka = gameObject.GetComponent<Player>().littleMishka;
+				if (littleMishka)
 				{
-					o.GetComponent<MeshRenderer>().sharedMaterial = deathMaterial;
+					littleMishka.GetComponent<MeshRenderer>().sharedMaterial = deathMaterial;
 				}
 			}
 			else

@@ -17,7 +17,7 @@ namespace DollWar_EastFront
 		public Material[] clothes;
 		public SkinnedMeshRenderer rend;
 		private Box currentBox;
-        private Cell tempCell;
+        private Cell cellBehindBox;
 		private List<BaseAI> enemies;
 		public Cell[] playerTrace = new Cell[3];
 		public GameObject littleMishka { get; private set; }
@@ -69,20 +69,20 @@ namespace DollWar_EastFront
 						if (anim.GetBool("Hidden"))
 							return false;
 
-						int temp = PosID - cell.PosID;
+						int offset = PosID - cell.PosID;
 
-						if (Mathf.Abs(temp) == 20 || Mathf.Abs(temp) == 2)
+						if (Mathf.Abs(offset) == 20 || Mathf.Abs(offset) == 2)
 						{                                                                  // check box distation
-							tempCell = null;																			// and empty cell nex
+							cellBehindBox = null;																			// and empty cell nex
 							for (int i = 0; i < board.AllCells.Count; i++)
 							{
-								if (board.AllCells[i].PosID == cell.PosID - temp)
+								if (board.AllCells[i].PosID == cell.PosID - offset)
 								{
-									tempCell = board.AllCells[i];
+									cellBehindBox = board.AllCells[i];
 								}
 							}
 
-							if (tempCell != null && tempCell.whoOn == CellStatus.Empty)
+							if (cellBehindBox != null && cellBehindBox.whoOn == CellStatus.Empty)
 							{
 
 								currentBox = null;
@@ -96,7 +96,7 @@ namespace DollWar_EastFront
 
 								if (currentBox)
 								{
-									currentBox.Step(tempCell, 1.4f, 0.7f, iTween.EaseType.easeInQuad);
+									currentBox.Step(cellBehindBox, 1.4f, 0.7f, iTween.EaseType.easeInQuad);
 									PlaySound(currentBox.walkSound);
 
 									anim.SetBool("Push", true);

@@ -8,18 +8,18 @@ namespace DollWar_EastFront
 
 		public virtual void Start()
 		{
-			string orderId;
+			string posId;
 			int posX = (int)transform.position.x;
 			int posZ = (int)transform.position.z;
 
 			if (posX == 0)
 			{
-				orderId = posZ.ToString();
+				posId = posZ.ToString();
 			}
 			else
-				orderId = posX.ToString() + posZ.ToString();
+				posId = posX.ToString() + posZ.ToString();
 
-			id = int.Parse(orderId); 
+			id = int.Parse(posId); 
 		}
 
 		public int PosID { get { return id; } set { id = value; } }

@@ -36,10 +36,10 @@ namespace DollWar_EastFront
 		public void ActivateMuzzleFlash()
 		{
 			flashHolder.SetActive(true);
-			int imageName = Random.Range(0, flashSprites.Length);
+			int spriteIndex = Random.Range(0, flashSprites.Length);
 			for (int i = 0; i < spriteRenderers.Length; i++)
 			{
-				spriteRenderers[i].sprite = flashSprites[imageName];
+				spriteRenderers[i].sprite = flashSprites[spriteIndex];
 			}
 			Invoke("DeactivateMuzzleFlash", flashTime);
 
