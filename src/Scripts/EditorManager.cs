@@ -74,7 +74,6 @@ namespace DollWar_Second
         public int row = 7;
         public int column = 9;
 
-        SceneController sceneController;
         int firstMapIndex;
         int lastMapIndex = 0;
 
@@ -91,9 +90,6 @@ namespace DollWar_Second
             buttonPanel.SetActive(true);
             conditionPanel.SetActive(false);
             saveMapPanel.SetActive(false);
-
-            sound = GetComponent<AudioSource>();
-            anim = GetComponent<Animator>();
 
             wait = new WaitForSeconds(1.0f);
 
@@ -500,14 +496,13 @@ namespace DollWar_Second
                             break;
                         default:
                             str += "o";
-                            str2 = string.Empty;
                             str2 = AllButtons[k].buttonImage.name + "_" + AllButtons[k].gameObject.name;
                             lines.Add(str2);
                             break;
                     }
                     k++;
 
-                    if (j == 8)
+                    if (j == column - 1)
                     {
                         GameController.mapper.levelZero.Add(GameController.data.Encrypt(str));
                         str = string.Empty;

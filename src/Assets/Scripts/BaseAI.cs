@@ -303,8 +303,7 @@ namespace DollWar_EastFront
 
 		public virtual bool CanKillEnemy()
 		{
-			string step = "X";
-			step = EventGenerator(nextCell);
+			string step = EventGenerator(nextCell);
 			BaseAI enemy = null;
 
 			if(step == "E")
@@ -335,8 +334,7 @@ namespace DollWar_EastFront
 
 		public bool CanKillPlayer()
 		{
-			string step = "X";
-			step = EventGenerator(nextCell);
+			string step = EventGenerator(nextCell);
 
 			if(step == "P")
 			{
@@ -359,8 +357,7 @@ namespace DollWar_EastFront
 		{
 			if(actionMode == ActionMode.Chaser && !chasing)
 			{
-				string step = "X";
-				step = EventGenerator(nextCell);
+				string step = EventGenerator(nextCell);
 				step += EventGenerator(overNextCell);
 				if(step == "OP")
 				{
@@ -437,15 +434,14 @@ namespace DollWar_EastFront
 				return;
 			}
 
-			string step = "X";
-			step = EventGenerator(this.nextCell);
+			string step = EventGenerator(nextCell);
 			if(step == "X")
 			{
 				TurnAround();
 				return;
 			}
 
-			step += EventGenerator(this.overNextCell);
+			step += EventGenerator(overNextCell);
 
 			if(chasing)
 			{

@@ -22,7 +22,7 @@ namespace DollWar_EastFront
 		public Cell[] playerTrace = new Cell[3];
 		public GameObject littleMishka { get; private set; }
 
-		public new event Action ToGameOver;
+		public event Action ToGameOver;
 		public bool GodMode { get; private set; }
 
 		////////////////// PLAYER TURN ///////////////////////
@@ -150,7 +150,6 @@ namespace DollWar_EastFront
 						if (anim.GetBool("Hidden"))
 							return false;
 
-						enemies = null;
 						enemies = board.AllEnemies.FindAll(e => e.PosID == cell.PosID);
 						for (int i = 0; i < enemies.Count; i++)
 						{
