@@ -444,8 +444,8 @@ namespace DollWar_Second
         {
             GameController.mapper.levelZero.Clear();
             int k = 0;
-            string str = string.Empty;
-            string str2 = string.Empty;
+            string rowLine = string.Empty;
+            string enemyLine = string.Empty;
             GameController.mapper.levelZero.Add(GameController.data.Encrypt(row.ToString() + 'X' + column.ToString()));
             GameController.mapper.levelZero.Add(GameController.data.Encrypt(stepNumber.ToString()));
             GameController.mapper.levelZero.Add(GameController.data.Encrypt(FirstCondIndex.ToString() + '+' + SecondCondIndex.ToString()));
@@ -456,56 +456,56 @@ namespace DollWar_Second
                     switch (AllButtons[k].buttonImage.name)
                     {
                         case "default":
-                            str += 'x';
+                            rowLine += 'x';
                             break;
                         case "active":
-                            str += 'o';
+                            rowLine += 'o';
                             break;
                         case "horizontal":
-                            str += '-';
+                            rowLine += '-';
                             break;
                         case "vertical":
-                            str += '|';
+                            rowLine += '|';
                             break;
                         case "diaginal_left":
-                            str += 'L';
+                            rowLine += 'L';
                             break;
                         case "diagonal_right":
-                            str += 'R';
+                            rowLine += 'R';
                             break;
                         case "player_white":
-                            str += 'P';
+                            rowLine += 'P';
                             break;
                         case "star_white":
-                            str += 'Z';
+                            rowLine += 'Z';
                             break;
                         case "suit_white":
-                            str += 'S';
+                            rowLine += 'S';
                             break;
                         case "bear_white":
-                            str += 'M';
+                            rowLine += 'M';
                             break;
                         case "hidden_white":
-                            str += 'H';
+                            rowLine += 'H';
                             break;
                         case "box_white":
-                            str += 'B';
+                            rowLine += 'B';
                             break;
                         case "teleport_white":
-                            str += 'T';
+                            rowLine += 'T';
                             break;
                         default:
-                            str += "o";
-                            str2 = AllButtons[k].buttonImage.name + "_" + AllButtons[k].gameObject.name;
-                            lines.Add(str2);
+                            rowLine += "o";
+                            enemyLine = AllButtons[k].buttonImage.name + "_" + AllButtons[k].gameObject.name;
+                            lines.Add(enemyLine);
                             break;
                     }
                     k++;
 
                     if (j == column - 1)
                     {
-                        GameController.mapper.levelZero.Add(GameController.data.Encrypt(str));
-                        str = string.Empty;
+                        GameController.mapper.levelZero.Add(GameController.data.Encrypt(rowLine));
+                        rowLine = string.Empty;
                     }
                 }
             }
