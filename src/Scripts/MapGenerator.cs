@@ -79,7 +79,7 @@ namespace DollWar_EastFront
 
 		void CreateMapObjects(int index, int column, string line) {
 			Vector3 v = Vector3.zero;
-			Vector3 v2 = Vector3.zero;
+			Vector3 groundPosition = Vector3.zero;
 
 			for (int i = 0; i < column; i++)
 			{
@@ -87,8 +87,8 @@ namespace DollWar_EastFront
 				v.y = underSreen;
 				v.z = i;
 
-				v2.x = v.x;
-				v2.z = v.z;
+				groundPosition.x = v.x;
+				groundPosition.z = v.z;
 
 				switch (line[i])
 				{
@@ -124,32 +124,32 @@ namespace DollWar_EastFront
 					
 					case 'Z':
 						mapObjects.Add(Instantiate(cellPrefab,v,Quaternion.identity,transform));
-						Instantiate(starPrefab,v2, Quaternion.identity, transform);
+						Instantiate(starPrefab,groundPosition, Quaternion.identity, transform);
 						break;
 
 					case 'S':
 						mapObjects.Add(Instantiate(cellPrefab,v,Quaternion.identity,transform));
-						GetSuit = Instantiate(suitPrefab,v2,Quaternion.identity, transform).GetComponent<Suit>();
+						GetSuit = Instantiate(suitPrefab,groundPosition,Quaternion.identity, transform).GetComponent<Suit>();
 						break;
 						
 					case 'M':
 						mapObjects.Add(Instantiate(cellPrefab,v,Quaternion.identity,transform));
-						GetMishka = Instantiate(mishkaPrefab,v2,Quaternion.identity, transform).GetComponent<Mishka>();
+						GetMishka = Instantiate(mishkaPrefab,groundPosition,Quaternion.identity, transform).GetComponent<Mishka>();
 						break;
 
 					case 'H':
 						mapObjects.Add(Instantiate(cellPrefab,v,Quaternion.identity,transform));
-						Instantiate(hiddenPrefab,v2, Quaternion.identity, transform);
+						Instantiate(hiddenPrefab,groundPosition, Quaternion.identity, transform);
 						break;
 					
 					case 'B':
 						mapObjects.Add(Instantiate(cellPrefab,v,Quaternion.identity,transform));
-						Instantiate(boxPrefab,v2, boxPrefab.transform.rotation, transform);
+						Instantiate(boxPrefab,groundPosition, boxPrefab.transform.rotation, transform);
 						break;
 
 					case 'T':
 						mapObjects.Add(Instantiate(cellPrefab,v,Quaternion.identity,transform));
-						GetTeleport = Instantiate(teleportPrefab,v2,Quaternion.identity, transform).GetComponent<Teleport>();
+						GetTeleport = Instantiate(teleportPrefab,groundPosition,Quaternion.identity, transform).GetComponent<Teleport>();
 						break;
 				}
 			}
@@ -281,20 +281,20 @@ namespace DollWar_EastFront
 
 		void MakeEnemy(string who, string rot, string id) {
 			Vector3 v = Vector3.zero;
-			GameObject obj = null;
+			GameObject prefab = null;
 			float angle = 0;
 
 			switch (who)
 			{
-				case "moose": obj = moosePrefab; break;
-				case "pigfire": obj = pigFirePrefab; break;
-				case "wolf": obj = wolfPrefab; break;
-				case "cannon": obj = cannonPrefab; break;
-				case "fox": obj = foxPrefab; break;
-				case "tank": obj = tankPrefab; break;
-				case "moto": obj = motoPrefab; break;
-				case "rabbit": obj = rabbitPrefab; break;
-				case "dino": obj = dinoPrefab; break;
+				case "moose": prefab = moosePrefab; break;
+				case "pigfire": prefab = pigFirePrefab; break;
+				case "wolf": prefab = wolfPrefab; break;
+				case "cannon": prefab = cannonPrefab; break;
+				case "fox": prefab = foxPrefab; break;
+				case "tank": prefab = tankPrefab; break;
+				case "moto": prefab = motoPrefab; break;
+				case "rabbit": prefab = rabbitPrefab; break;
+				case "dino": prefab = dinoPrefab; break;
 				default: break;
 			}
 			switch (rot)
@@ -314,7 +314,7 @@ namespace DollWar_EastFront
 				v.z = int.Parse(id[1].ToString());
 			}
 			v.y = underSreen;
-			allEnemies.Add(Instantiate(obj, v, Quaternion.AngleAxis(angle, Vector3.up), transform));
+			allEnemies.Add(Instantiate(prefab, v, Quaternion.AngleAxis(angle, Vector3.up), transform));
 		}
 
 		void MakePlayer(Cell cell) {

@@ -29,7 +29,7 @@ namespace DollWar_Second
             curtanceSound = GetComponent<AudioSource>();
         }
 
-        void OnSceneLoaded(Scene scene, LoadSceneMode arg1)
+        void OnSceneLoaded(Scene scene, LoadSceneMode mode)
         {
             if (scene.name != "preloader_scene")
             {
